@@ -48,7 +48,9 @@ internal static class Setup {
             if (proc.ExitCode != 0) { throw new Exception("The installer step returned code " + proc.ExitCode + "."); }
             return 0;
         } catch (Exception ex) {
-            MessageBox.Show("Setup could not finish:\n\n" + ex.Message, "TalviRa Setup", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            if (!quiet) {
+                MessageBox.Show("Setup could not finish:\n\n" + ex.Message, "TalviRa Setup", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
             return 2;
         }
     }
